@@ -98,6 +98,8 @@ public class CreateGame : MonoBehaviour
 
         if (inv != null && InvitationManager.Instance.ShouldAutoAccept)
         {
+            InvitationManager.Instance.Clear();
+            GameManagerRTMP.AcceptInvitation(inv.InvitationId);
         }
     }
 
@@ -140,6 +142,7 @@ public class CreateGame : MonoBehaviour
     {
         if (GameManagerRTMP.Instance != null)
         {
+            GameManagerRTMP.Instance.CleanUp();
         }
 
         Debug.Log("Signing out...");
@@ -191,5 +194,6 @@ public class CreateGame : MonoBehaviour
 
     public void BackBtn()
     {
+        Application.LoadLevel("MainMenu");
     }
 }

@@ -268,7 +268,7 @@ public class MultiPlayerController : MonoBehaviour
                 UpdateZollar(RoomZollarAmount + zollars);
                 totalZollarValue.text = (RoomZollarAmount + zollars).ToString();
             }
-            else if (int.Parse(ProggressStatuPlayer2.text) < int.Parse(ProggressStatuPlayer1.text))
+            else if (int.Parse(ProggressStatuPlayer2.text) > int.Parse(ProggressStatuPlayer1.text))
             {
                 GameOverLoser();
             }
@@ -315,6 +315,10 @@ public class MultiPlayerController : MonoBehaviour
 
     public void Restart()
     {
+        wordTurn = 0;
+        totalGamePlayed = 0;
+        timer = true;
+        gameStatu = true;
         StartCoroutine(timeCounter());
         getRandomWord();
         gameOverPanel.SetActive(false);
