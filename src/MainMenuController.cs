@@ -85,19 +85,22 @@ public class MainMenuController : MonoBehaviour
                 DataSnapshot snapshot = task.Result;
 
                         // A missing record means a new player, who gets 3 Zollar, 3 hints and 5
-                        // lives.
+                        // lives; those registered values are shown and stored below.
                         if (!snapshot.Exists)
                         {
                             MonoBehaviour.print("Register");
-                            writeNewUser(Components_.userUniqueID, Components_.name, 3, 3, 5);
+                            currentLife = life_ = 5;
+                            Zollar_ = hint_ = 3;
+                            name_ = Components_.name;
+                            writeNewUser(Components_.userUniqueID, name_, Zollar_, hint_, life_);
                         }
-
-                        // These reads use the snapshot taken before registration. For a new
-                        // player, Convert turns the null values into 0 and an empty name.
-                        currentLife = life_ = Convert.ToInt32(snapshot.Child("Life").Value);
-                        Zollar_ = Convert.ToInt32(snapshot.Child("Zollar").Value);
-                        hint_ = Convert.ToInt32(snapshot.Child("Hint").Value);
-                        name_ = Convert.ToString(snapshot.Child("Name").Value);
+                        else
+                        {
+                            currentLife = life_ = Convert.ToInt32(snapshot.Child("Life").Value);
+                            Zollar_ = Convert.ToInt32(snapshot.Child("Zollar").Value);
+                            hint_ = Convert.ToInt32(snapshot.Child("Hint").Value);
+                            name_ = Convert.ToString(snapshot.Child("Name").Value);
+                        }
                         profileZollar.text = Zollar_.ToString();
                         life.text = life_.ToString();
                         // Mirror the database values into PlayerPrefs.

@@ -158,4 +158,18 @@ public class MenuTests : SceneTest
         Assert.Equal(1, list.listGo.transform.childCount);
         Assert.Equal(1f, list.scroll.verticalNormalizedPosition);
     }
+
+    [Fact]
+    public void NewPlayerGetsFiveLivesAndThreeZollar()
+    {
+        Components_.userUniqueID = "new";
+        Load("MainMenu");
+        Assert.True(Scenes.RunUntil(() => Scenes.Menu.life.text != ""));
+        Assert.Equal("5", Scenes.Menu.life.text);
+        Assert.Equal("3", Scenes.Menu.profileZollar.text);
+        Assert.Equal(5, PlayerPrefs.GetInt("Life"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Zollar"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Hint"));
+        Assert.Equal(5L, Stored("users/new/Life"));
+    }
 }
