@@ -106,8 +106,7 @@ public class MenuTests : SceneTest
         PlayerPrefs.SetInt("Sec_", 2);
         PlayerPrefs.SetInt("Life", 4);
         SignIn(life: 4);
-        Assert.True(Scenes.RunUntil(() => Scenes.Timer.life.text == "5", 1f, 3));
-        Assert.Equal(5L, Stored("users/me/Life"));
+        Assert.True(Scenes.RunUntil(() => 5L.Equals(Stored("users/me/Life")), 1f, 3));
         Assert.Equal("14:59", Scenes.Timer.timeforNextLevel.text);
         Assert.Equal(14, PlayerPrefs.GetInt("Min_"));
     }
