@@ -1,4 +1,3 @@
-using Firebase.Database;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
