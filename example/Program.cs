@@ -4,7 +4,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Firebase.Database;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;
@@ -26,12 +25,8 @@ public static class Program
         record.Child("Hint").SetValueAsync(3);
         record.Child("Life").SetValueAsync(5);
 
-        // The menu reads the record at its start, before sign-in has given the id: that read ends
-        // before the next frame, so that it cannot land after the signed-in player's.
         Application.LoadLevel("MainMenu");
         Engine.Frame();
-        Engine.Frame();
-        SpinWait.SpinUntil(() => Scenes.Menu.life.text != "", 1000);
         Scenes.RunUntil(() => Scenes.Menu.profileZollar.text == "300");
         Console.WriteLine("Menu: " + Scenes.MenuGui.usertext.text + ", " + Scenes.Menu.profileZollar.text + " Zollar, " + Scenes.Menu.life.text + " lives, next life in " + Scenes.Timer.timeforNextLevel.text);
 
@@ -49,6 +44,7 @@ public static class Program
         {
             string word = Scenes.Word(turn);
             Scenes.Type(word);
+            Engine.Frame(1f);
             Console.WriteLine("Solved \"" + word + "\": score " + Scenes.Play.scorePan.text);
         }
         room.Deliver(Encoding.UTF8.GetBytes("P20"));

@@ -2,7 +2,6 @@
 // their fields wired as the scenes would, runs frames, and taps letter boxes as a player would.
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,15 +32,13 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Runs frames until done holds, giving Firebase's continuations time between them; false
-    /// when it does not hold within the frames.
+    /// Runs frames until done holds; false when it does not hold within the frames.
     /// </summary>
     public static bool RunUntil(Func<bool> done, float deltaTime = 1f / 30, int frames = 300)
     {
         for (int frame = 0; frame < frames && !done(); frame++)
         {
             Engine.Frame(deltaTime);
-            Thread.Sleep(5);
         }
         return done();
     }

@@ -64,6 +64,7 @@ public class LifeTimer : MonoBehaviour
                 min--;
                 PlayerPrefs.SetInt("Min_", min);
                 sec = 59;
+                PlayerPrefs.SetInt("Sec_", sec);
             }
 
             // At 0:0 the clock restarts at 14:59 and the raised life count is written under the
@@ -73,6 +74,7 @@ public class LifeTimer : MonoBehaviour
                 min = 14;
                 sec = 59;
                 PlayerPrefs.SetInt("Min_", min);
+                PlayerPrefs.SetInt("Sec_", sec);
                 currentLife++;
                 if (life != null)
                 {

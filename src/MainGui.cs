@@ -41,8 +41,8 @@ public class MainGui : MonoBehaviour
         }
     }
     /// <summary>
-    /// Number of rows LoadInvitationList has added so far. It keeps repeated calls from adding more
-    /// rows than invites.Length.
+    /// Number of invitation rows that Start and LoadInvitationList have added so far; only the
+    /// invitations past it get a new row.
     /// </summary>
     protected int inviteOnlist = 0;
 	void Start()
@@ -57,6 +57,7 @@ public class MainGui : MonoBehaviour
                 foreach (Invitation invitation in invites)
                 {
                     GameObject g = Instantiate(itemGo, listGo.transform);
+                    inviteOnlist++;
                     g.transform.localScale = new Vector3(1, 1, 1);
                     g.transform.GetChild(1).GetComponent<Text>().text = invitation.Inviter.DisplayName;
                     var url = invitation.Inviter.Player.AvatarURL;
@@ -88,7 +89,7 @@ public class MainGui : MonoBehaviour
                 " from " + invitation.Inviter + "\n" + invitation.Inviter.Player.AvatarURL +
                 invitation.Inviter.DisplayName;
 
-                if (invites.Length > inviteOnlist)
+                if (System.Array.IndexOf(invites, invitation) >= inviteOnlist)
                 {
                     GameObject g = Instantiate(itemGo, listGo.transform);
                     inviteOnlist++;
@@ -137,9 +138,11 @@ public class MainGui : MonoBehaviour
         yield return www;
         Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
         MyprofilImage.sprite = sprite;
-        // EndGameprofil gets the same sprite on every call, whichever Image was passed in,
-        // including invitation avatars.
-        EndGameprofil.sprite = sprite;
+        // EndGameprofil gets the player's own picture, not an invitation avatar.
+        if (MyprofilImage == this.MyprofilImage)
+        {
+            EndGameprofil.sprite = sprite;
+        }
     }
     public IEnumerator onlinesetImage()
     {

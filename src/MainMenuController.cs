@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using GooglePlayGames.BasicApi.Multiplayer;
 using GooglePlayGames;
@@ -71,13 +72,15 @@ public class MainMenuController : MonoBehaviour
     }
     public void GetData()
     {
+        string userId = Components_.userUniqueID;
         FirebaseDatabase.DefaultInstance
          .GetReference("users")
-        .Child(Components_.userUniqueID).GetValueAsync().ContinueWith(task =>
+        .Child(userId).GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
                 MonoBehaviour.print("eror");
+                hint_ = PlayerPrefs.GetInt("Hint");
             }
             else if (task.IsCompleted)
             {
@@ -92,7 +95,7 @@ public class MainMenuController : MonoBehaviour
                             currentLife = life_ = 5;
                             Zollar_ = hint_ = 3;
                             name_ = Components_.name;
-                            writeNewUser(Components_.userUniqueID, name_, Zollar_, hint_, life_);
+                            writeNewUser(userId, name_, Zollar_, hint_, life_);
                         }
                         else
                         {
@@ -150,7 +153,8 @@ public class MainMenuController : MonoBehaviour
     }
     public void newGame()
     {
-        // hint_ holds the value from the last GetData, or 0 if that has not completed.
+        // hint_ holds the value from the last GetData, the stored one if that failed, or 0 if it
+        // has not completed.
         PlayerPrefs.SetInt("Hint", hint_);
         Application.LoadLevel("SinglePlayer");
 

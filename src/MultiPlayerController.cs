@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine.UI;
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Unity.Editor;
 using System.Collections.Generic;
 
@@ -301,7 +302,7 @@ public class MultiPlayerController : MonoBehaviour
         StopCoroutine("timeCounter");
         timer = false;
         zollarValue.text = "-" + RoomZollarAmount.ToString();
-        int NewZollar = Mathf.Abs(RoomZollarAmount - zollars);
+        int NewZollar = zollars - RoomZollarAmount;
         UpdateZollar(NewZollar);
         totalZollarValue.text = NewZollar.ToString();
         totalFinedWord.text = "Total Compleate Word : " + totalGamePlayed;
@@ -319,6 +320,7 @@ public class MultiPlayerController : MonoBehaviour
         totalGamePlayed = 0;
         timer = true;
         gameStatu = true;
+        GetData();
         StartCoroutine(timeCounter());
         getRandomWord();
         gameOverPanel.SetActive(false);
@@ -551,16 +553,16 @@ public class MultiPlayerController : MonoBehaviour
 
         if (total == CorrectWord.Length-1)
         {
-            answerCorrect();
+            StartCoroutine(answerCorrect());
         }
     }
 
-    void answerCorrect()
+    IEnumerator answerCorrect()
     {
         SendUpdate(20, 1);
         print("Correct Answer !");
         scorePan.text = (int.Parse(scorePan.text) + 20).ToString();
-        System.Threading.Thread.Sleep(1000);
+        yield return new WaitForSeconds(1f);
         totalGamePlayed++;
         if (totalGamePlayed == 5)
         {
@@ -585,12 +587,15 @@ public class MultiPlayerController : MonoBehaviour
     {
         FirebaseDatabase.DefaultInstance
  .GetReference("users").Child(Components_.userUniqueID)
- .GetValueAsync().ContinueWith(task =>
+ .GetValueAsync().ContinueWithOnMainThread(task =>
  {
      if (task.IsFaulted)
      {
          print("eror");
-
+         totalHint = PlayerPrefs.GetInt("Hint");
+         zollars = PlayerPrefs.GetInt("Zollar");
+         life_ = PlayerPrefs.GetInt("Life");
+         hint.text = "x " + totalHint.ToString();
      }
      else if (task.IsCompleted)
      {
@@ -612,6 +617,7 @@ public class MultiPlayerController : MonoBehaviour
             .Child("users")
             .Child(userId)
             .Child(valueName).SetValueAsync(value);
+        PlayerPrefs.SetInt(valueName, value);
     }
 
     public void TurnMainMenu()

@@ -1,12 +1,14 @@
 // Stand-in for Firebase Realtime Database (Firebase, Firebase.Database, Firebase.Auth,
-// Firebase.Unity.Editor): a small working replacement with only the members that src/ calls.
-// One tree is held in memory behind FirebaseDatabase.DefaultInstance; nothing is contacted.
-// Continuations of its tasks run off the frame loop, as Firebase's do, so it takes calls from
-// any thread.
+// Firebase.Extensions, Firebase.Unity.Editor): a small working replacement with only the members
+// that src/ calls. One tree is held in memory behind FirebaseDatabase.DefaultInstance; nothing is
+// contacted. Its tasks are done when they are returned; plain continuations of them run off the
+// frame loop, as Firebase's do, so it takes calls from any thread.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Firebase.Database;
+using UnityEngine;
 
 namespace Firebase
 {
@@ -32,6 +34,20 @@ namespace Firebase.Unity.Editor
     }
 }
 
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        /// <summary>
+        /// Runs the continuation on the frame loop, in the frame after the task is done.
+        /// </summary>
+        public static void ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            task.ContinueWith(done => Engine.NextFrame(() => continuation(done)), TaskContinuationOptions.ExecuteSynchronously);
+        }
+    }
+}
+
 namespace Firebase.Auth
 {
     public class FirebaseAuth
@@ -50,6 +66,11 @@ namespace Firebase.Database
         internal readonly Dictionary<string, object> leaves = new Dictionary<string, object>();
 
         public static FirebaseDatabase DefaultInstance { get; } = new FirebaseDatabase();
+
+        /// <summary>
+        /// Host side: reads fail, as when the server cannot be reached.
+        /// </summary>
+        public bool RefuseReads;
 
         public DatabaseReference RootReference
         {
@@ -112,6 +133,10 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
+            if (database.RefuseReads)
+            {
+                return Task.FromException<DataSnapshot>(new Exception("The database cannot be reached."));
+            }
             lock (database.leaves)
             {
                 return Task.FromResult(new DataSnapshot(FirebaseDatabase.Below(database.leaves, path)));

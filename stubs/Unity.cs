@@ -411,7 +411,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Held in memory; the Firebase continuations call it from other threads.
+    /// Held in memory.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -446,14 +446,6 @@ namespace UnityEngine
         public static int Range(int minInclusive, int maxExclusive)
         {
             return System.Random.Shared.Next(minInclusive, maxExclusive);
-        }
-    }
-
-    public static class Mathf
-    {
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
         }
     }
 

@@ -1,4 +1,7 @@
+using System.Threading;
+using Firebase.Database;
 using GooglePlayGames;
+using GooglePlayGames.BasicApi.Multiplayer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -83,6 +86,13 @@ public class MenuTests : SceneTest
         Assert.Equal(2, PlayerPrefs.GetInt("Hint"));
         Assert.Equal(250, PlayerPrefs.GetInt("Zollar"));
         Assert.Equal(4, PlayerPrefs.GetInt("Life"));
+
+        FirebaseDatabase.DefaultInstance.GetReference("users/me/Zollar").SetValueAsync(260);
+        Scenes.Menu.GetData();
+        Thread.Sleep(50);
+        Assert.Equal("250", Scenes.Menu.profileZollar.text);
+        Engine.Frame();
+        Assert.Equal("260", Scenes.Menu.profileZollar.text);
     }
 
     [Fact]
@@ -139,8 +149,11 @@ public class MenuTests : SceneTest
         Assert.Equal("inv1", list.GetChild(0).GetComponent<AcceptInvitationOnlist>().InvitationId);
 
         Scenes.MenuGui.LoadInvitationList();
+        Assert.Equal(1, list.childCount);
+        room.Invite(new Invitation("inv2", new Participant("p8", "Deniz", new Player(""))), false);
         Scenes.MenuGui.LoadInvitationList();
         Assert.Equal(2, list.childCount);
+        Assert.Equal("inv2", list.GetChild(1).GetComponent<AcceptInvitationOnlist>().InvitationId);
         Assert.Contains("inv1", Scenes.MenuGui.profileMail.text);
     }
 

@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Threading;
+using Firebase.Database;
+using GooglePlayGames.BasicApi.Multiplayer;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +22,9 @@ public class RoundTests : SceneTest
         Assert.Equal("20", play.scorePan.text);
         Assert.Equal("20", play.ProggressStatuPlayer1.text);
         Assert.Contains("P20", Sent());
+        Assert.Equal(Scenes.Word(0).Substring(0, 1).ToUpper(), play.latterPan[0].text);
+        Engine.Frame(1f);
+        Assert.Equal("", play.latterPan[0].text);
     }
 
     [Fact]
@@ -68,7 +74,10 @@ public class RoundTests : SceneTest
         }
         int slot = Array.FindIndex(play.latterPan, pan => pan.transform.parent.GetComponent<LatterPan>().IsCorrectByhint);
         Assert.Equal(Scenes.Word(0)[slot].ToString().ToUpper(), play.latterPan[slot].text);
-        Assert.True(Scenes.RunUntil(() => play.hint.text == "x 2"));
+        Thread.Sleep(50);
+        Assert.Equal("x 3", play.hint.text);
+        Engine.Frame();
+        Assert.Equal("x 2", play.hint.text);
         Assert.Equal(2L, Stored("users/me/Hint"));
     }
 
@@ -104,6 +113,39 @@ public class RoundTests : SceneTest
     }
 
     [Fact]
+    public void ALoserWithFewerZollarThanTheStakeIsCharged()
+    {
+        SignIn(zollar: 50);
+        Scenes.Menu.newGame();
+        Engine.Frame();
+        room.Invite(Invitation(), true);
+        Assert.True(Scenes.RunUntil(() => Application.loadedLevelName == "MPPlayScreen" && Scenes.Play.hint.text == "x 3"));
+        Deliver("P20");
+        Scenes.Play.gameOver();
+        Assert.Equal("-50", Scenes.Play.totalZollarValue.text);
+        Assert.Equal(-50L, Stored("users/me/Zollar"));
+    }
+
+    [Fact]
+    public void AFailedReadPlaysWithTheStoredRecord()
+    {
+        SignIn();
+        Scenes.Menu.newGame();
+        Engine.Frame();
+        Scenes.Lobby.OnQuickMatch();
+        FirebaseDatabase.DefaultInstance.RefuseReads = true;
+        room.OpponentJoins(new Participant("zz", "Rival", new Player("")));
+        Assert.True(Scenes.RunUntil(() => Application.loadedLevelName == "MPPlayScreen" && Scenes.Play.hint.text == "x 3"));
+        Scenes.Play.pushHint();
+        Engine.Frame();
+        Assert.Equal("x 2", Scenes.Play.hint.text);
+        Scenes.Play.SendUpdate(20, 1);
+        Scenes.Play.gameOver();
+        FirebaseDatabase.DefaultInstance.RefuseReads = false;
+        Assert.Equal(400L, Stored("users/me/Zollar"));
+    }
+
+    [Fact]
     public void TheCountdownEndsTheGame()
     {
         MultiPlayerController play = Round(true);
@@ -121,6 +163,7 @@ public class RoundTests : SceneTest
         for (int turn = 0; turn < 5; turn++)
         {
             Scenes.Type(Scenes.Word(turn));
+            Engine.Frame(1f);
         }
         Assert.True(play.gameOverPanel.activeSelf);
         Assert.Equal("Total Compleate Word : 5", play.totalFinedWord.text);
@@ -136,10 +179,12 @@ public class RoundTests : SceneTest
         Assert.Equal("W" + string.Join(",", play.wordList), Sent()[1]);
 
         Scenes.Type(Scenes.Word(0));
+        Engine.Frame(1f);
         Assert.Equal("20", play.ProggressStatuPlayer1.text);
         Assert.True(Scenes.RunUntil(() => play.timeSec.text == "37", 1f, 3));
         play.gameOver();
         Assert.Contains("G", Sent());
+        Assert.Equal(500L, Stored("users/me/Zollar"));
     }
 
     [Fact]

@@ -25,6 +25,7 @@ public abstract class SceneTest
         Engine.Reset();
         Engine.SceneLoader = Scenes.Load;
         PlayerPrefs.DeleteAll();
+        FirebaseDatabase.DefaultInstance.RefuseReads = false;
         FirebaseDatabase.DefaultInstance.RootReference.SetValueAsync(null);
         room.Reset();
         InvitationManager.Instance.Clear();
@@ -70,7 +71,6 @@ public abstract class SceneTest
         record.Child("Hint").SetValueAsync(hint);
         record.Child("Life").SetValueAsync(life);
         PlayGamesPlatform.SetAccount("me", "Ayşe", "https://avatars.example/me.png");
-        Components_.userUniqueID = "me";
         Load("MainMenu");
         Assert.True(Scenes.RunUntil(() => Scenes.MenuGui.usertext.text == "Ayşe" && Scenes.Menu.life.text == life.ToString()));
     }
