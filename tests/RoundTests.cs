@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using Firebase.Database;
-using GooglePlayGames.BasicApi.Multiplayer;
 using UnityEngine;
 using Xunit;
 
@@ -129,18 +128,12 @@ public class RoundTests : SceneTest
     [Fact]
     public void AFailedReadPlaysWithTheStoredRecord()
     {
-        SignIn();
-        Scenes.Menu.newGame();
+        MultiPlayerController play = Round(true, refuseReads: true);
+        play.pushHint();
         Engine.Frame();
-        Scenes.Lobby.OnQuickMatch();
-        FirebaseDatabase.DefaultInstance.RefuseReads = true;
-        room.OpponentJoins(new Participant("zz", "Rival", new Player("")));
-        Assert.True(Scenes.RunUntil(() => Application.loadedLevelName == "MPPlayScreen" && Scenes.Play.hint.text == "x 3"));
-        Scenes.Play.pushHint();
-        Engine.Frame();
-        Assert.Equal("x 2", Scenes.Play.hint.text);
-        Scenes.Play.SendUpdate(20, 1);
-        Scenes.Play.gameOver();
+        Assert.Equal("x 2", play.hint.text);
+        play.SendUpdate(20, 1);
+        play.gameOver();
         FirebaseDatabase.DefaultInstance.RefuseReads = false;
         Assert.Equal(400L, Stored("users/me/Zollar"));
     }

@@ -77,14 +77,16 @@ public abstract class SceneTest
 
     /// <summary>
     /// A quick match from the lobby against an opponent whose participant id sorts after this
-    /// device's for Player1, before it otherwise; the play screen is started with its words.
+    /// device's for Player1, before it otherwise; the play screen is started with its words. With
+    /// refuseReads, the database refuses the play screen's reads.
     /// </summary>
-    protected MultiPlayerController Round(bool player1, int hint = 3)
+    protected MultiPlayerController Round(bool player1, int hint = 3, bool refuseReads = false)
     {
         SignIn(hint: hint);
         Scenes.Menu.newGame();
         Engine.Frame();
         Scenes.Lobby.OnQuickMatch();
+        FirebaseDatabase.DefaultInstance.RefuseReads = refuseReads;
         room.OpponentJoins(new Participant(player1 ? "zz" : "aa", "Rival", new Player("https://avatars.example/rival.png")));
         Engine.Frame();
         if (!player1)
