@@ -92,11 +92,6 @@ public class LifeTimer : MonoBehaviour
 
     void UpdateValue(string userId, int value, string valueName)
     {
-        User user = new User(userId, value);
-        string json = JsonUtility.ToJson(user);
-
-		reference.Child("users").Child(userId);
-
 		// Sets only users/<id>/<valueName>, leaving other fields of that user untouched.
 		reference.Child("users").Child(userId).Child(valueName).SetValueAsync(value);
 	}

@@ -60,10 +60,6 @@ public class MainMenuController : MonoBehaviour
 
     private void writeNewUser(string userId, string name, int zollar, int hint, int life)
     {
-        User user = new User(userId, name, zollar, hint, life);
-        string json = JsonUtility.ToJson(user);
-
-        reference.Child("users").Child(userId);
         // Four separate asynchronous writes, none awaited and not applied as one atomic update.
         reference.Child("users").Child(userId).Child("Name").SetValueAsync(name);
         reference.Child("users").Child(userId).Child("Zollar").SetValueAsync(zollar);
@@ -212,9 +208,6 @@ public class MainMenuController : MonoBehaviour
     }
     private void UpdateValue(string userId, int value,string valueName)
     {
-        User user = new User(userId, value);
-        string json = JsonUtility.ToJson(user);
-        reference.Child("users").Child(userId);
         // Writes only the named child of the player's record.
         reference.Child("users").Child(userId).Child(valueName).SetValueAsync(value);
     }

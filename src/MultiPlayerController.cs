@@ -610,9 +610,6 @@ public class MultiPlayerController : MonoBehaviour
 
     private void UpdateValue(string userId, int value, string valueName)
     {
-        User user = new User(userId, value);
-        string json = JsonUtility.ToJson(user);
-        reference.Child("users").Child(userId);
         reference
             .Child("users")
             .Child(userId)

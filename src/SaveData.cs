@@ -31,9 +31,6 @@ public class SaveData : MonoBehaviour
     }
     private void writeNewUser(string userId, string name, int zollar, int hint, int life)
     {
-        User user = new User(userId, name, zollar, hint, life);
-        string json = JsonUtility.ToJson(user);
-        reference.Child("users").Child(userId);
         reference
             .Child("users")
             .Child(userId)
@@ -83,8 +80,6 @@ public class SaveData : MonoBehaviour
 
     private void UpdateValue(string userId, int value,string valueName)
     {
-        reference.Child("users").Child(userId);
-
         reference
             .Child("users")
             .Child(userId)

@@ -449,18 +449,6 @@ namespace UnityEngine
         }
     }
 
-    public static class JsonUtility
-    {
-        /// <summary>
-        /// The public fields, as Unity serializes them.
-        /// </summary>
-        public static string ToJson(object obj)
-        {
-            IEnumerable<string> fields = obj.GetType().GetFields().Select(field => "\"" + field.Name + "\":" + System.Text.Json.JsonSerializer.Serialize(field.GetValue(obj)));
-            return "{" + string.Join(",", fields) + "}";
-        }
-    }
-
     public class HideInInspector : Attribute
     {
     }
