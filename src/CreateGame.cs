@@ -114,8 +114,7 @@ public class CreateGame : MonoBehaviour
             mStatusMsg = msg;
             statusText.SetActive(true);
 
-            Text statusText2 = statusText.GetComponentInChildren<Text>();
-            statusText2.text = msg;
+            statusText.GetComponentInChildren<Text>().text = msg;
 
             if (error)
             {

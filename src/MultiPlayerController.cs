@@ -107,7 +107,7 @@ public class MultiPlayerController : MonoBehaviour
         {
             for (int i = 0; i < latterPan.Length - 1; i++)
             {
-                if (latterPan[i].GetComponent<Text>().text == string.Empty)
+                if (latterPan[i].text == string.Empty)
                 {
                     latterPan[i].text = latterBox[turn].transform.GetChild(0).GetComponent<Text>().text;
                     latterBox[turn].GetComponent<Button>().interactable = false;
@@ -134,7 +134,7 @@ public class MultiPlayerController : MonoBehaviour
 
                 if (!latterPan[i].transform.parent.GetComponent<LatterPan>().IsCorrectByhint)
                 {
-                    if (latterPan[i].GetComponent<Text>().text != string.Empty)
+                    if (latterPan[i].text != string.Empty)
                     {
                         text = latterPan[i].text;
                         latterPan[i].text = string.Empty;
@@ -178,7 +178,7 @@ public class MultiPlayerController : MonoBehaviour
         {
             latterBox[i].SetActive(false);
             latterBox[i].GetComponent<Button>().interactable = true;
-            latterPan[i].GetComponent<Text>().text = string.Empty;
+            latterPan[i].text = string.Empty;
             latterPan[i].transform.parent.GetChild(1).GetComponent<Image>().color = Color.white;
         }
         lineSize = 0;
@@ -348,14 +348,14 @@ public class MultiPlayerController : MonoBehaviour
             }
             string textonpan = latterPan[position].text;
             print(textonpan);
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < maximumLimit; i++)
             {
                 if (latterBox[i].transform.GetChild(0).GetComponent<Text>().text == CorrectWord[position].ToString())
                 {
                     total++;
                 }
             }
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < maximumLimit; i++)
             {
                 if (latterPan[i].text == CorrectWord[position].ToString())
                 {
@@ -372,7 +372,7 @@ public class MultiPlayerController : MonoBehaviour
                 latterPan[position].text = string.Empty;
                 latterPan[position].text = textonpan;
 
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < maximumLimit; i++)
                 {
                     if (latterBox[i].transform.GetChild(0).GetComponent<Text>().text == textonpan)
                     {
