@@ -3,7 +3,7 @@ using UnityEngine.SocialPlatforms;
 
 public class Components_ : MonoBehaviour
 {
-    public static string name;
+    public static string displayName;
 
     public static string userUniqueID = string.Empty;
 
@@ -28,7 +28,7 @@ public class Components_ : MonoBehaviour
                 SaveData.userUniqueID = GooglePlayGames.PlayGamesPlatform.Instance.GetUserId();
                 SaveData.userName = Social.localUser.userName;
                 userUniqueID = GooglePlayGames.PlayGamesPlatform.Instance.GetUserId();
-                name = GooglePlayGames.PlayGamesPlatform.Instance.GetUserDisplayName();
+                displayName = GooglePlayGames.PlayGamesPlatform.Instance.GetUserDisplayName();
 
                 GetComponent<MainMenuController>().GetData();
                 GetComponent<MainGui>().enabled = true;

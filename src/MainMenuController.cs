@@ -90,7 +90,7 @@ public class MainMenuController : MonoBehaviour
                             MonoBehaviour.print("Register");
                             currentLife = life_ = 5;
                             Zollar_ = hint_ = 3;
-                            name_ = Components_.name;
+                            name_ = Components_.displayName;
                             writeNewUser(userId, name_, Zollar_, hint_, life_);
                         }
                         else

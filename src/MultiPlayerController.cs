@@ -16,7 +16,7 @@ public class MultiPlayerController : MonoBehaviour
     private string Words;
     private string[] lines;
     private int lineSize;
-    protected int totalGamePlayed = 0;
+    protected int completedWords = 0;
     private int maximumLimit = 10;
     private int totalHint = 0;
     private int zollars=0;
@@ -101,7 +101,7 @@ public class MultiPlayerController : MonoBehaviour
         }
 	}
 
-    public void pushLatter(int turn)
+    public void pushLatter(int boxIndex)
     {
         if (lineSize < maximumLimit)
         {
@@ -109,8 +109,8 @@ public class MultiPlayerController : MonoBehaviour
             {
                 if (latterPan[i].text == string.Empty)
                 {
-                    latterPan[i].text = latterBox[turn].transform.GetChild(0).GetComponent<Text>().text;
-                    latterBox[turn].GetComponent<Button>().interactable = false;
+                    latterPan[i].text = latterBox[boxIndex].transform.GetChild(0).GetComponent<Text>().text;
+                    latterBox[boxIndex].GetComponent<Button>().interactable = false;
                     latterPan[i].transform.parent.GetComponent<LatterPan>().IsCorrectByhint = false;
                     lineSize++;
                     break;
@@ -208,9 +208,9 @@ public class MultiPlayerController : MonoBehaviour
                 randomline.Add(randomchars);                
             }
         }
-        for (int k_ = 9; k_ >= CorrectWord.Length-1; k_ --)
+        for (int i = 9; i >= CorrectWord.Length-1; i --)
         {
-            latterPan[k_].transform.parent.gameObject.SetActive(false);
+            latterPan[i].transform.parent.gameObject.SetActive(false);
         }
         timeSec.text = "40";
     }
@@ -285,7 +285,7 @@ public class MultiPlayerController : MonoBehaviour
             mng.gameOver(0);
             gameStatu = false;
         }
-        totalFinedWord.text = "Total Compleate Word : " + totalGamePlayed;
+        totalFinedWord.text = "Total Compleate Word : " + completedWords;
         wasteTime.text = "Wasteing Time : 2:34";
         gameOverPanel.SetActive(true);
         
@@ -305,7 +305,7 @@ public class MultiPlayerController : MonoBehaviour
         int NewZollar = zollars - RoomZollarAmount;
         UpdateZollar(NewZollar);
         totalZollarValue.text = NewZollar.ToString();
-        totalFinedWord.text = "Total Compleate Word : " + totalGamePlayed;
+        totalFinedWord.text = "Total Compleate Word : " + completedWords;
         wasteTime.text = "Wasteing Time : 2:34";
         gameOverPanel.SetActive(true);
         
@@ -317,7 +317,7 @@ public class MultiPlayerController : MonoBehaviour
     public void Restart()
     {
         wordTurn = 0;
-        totalGamePlayed = 0;
+        completedWords = 0;
         timer = true;
         gameStatu = true;
         GetData();
@@ -563,8 +563,8 @@ public class MultiPlayerController : MonoBehaviour
         print("Correct Answer !");
         scorePan.text = (int.Parse(scorePan.text) + 20).ToString();
         yield return new WaitForSeconds(1f);
-        totalGamePlayed++;
-        if (totalGamePlayed == 5)
+        completedWords++;
+        if (completedWords == 5)
         {
               gameOver();
         }

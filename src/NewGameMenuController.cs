@@ -10,12 +10,12 @@ public class NewGameMenuController : MonoBehaviour
     public static int RoomZollarAmount = 100;
     int [] roomZolars = new int [5]{100,200,300,400,500};
 
-    public void ChangeCharacter(bool rightleft)
+    public void ChangeCharacter(bool right)
     {
-        if (rightleft && currentCharacter < characterSprite.Length-1)
+        if (right && currentCharacter < characterSprite.Length-1)
         {
             currentCharacter++;   
-        }else if(!rightleft && currentCharacter > 0){
+        }else if(!right && currentCharacter > 0){
             currentCharacter --;
         }
         characterImage.sprite = characterSprite[currentCharacter];

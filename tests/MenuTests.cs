@@ -16,7 +16,7 @@ public class MenuTests : SceneTest
         Assert.True(Scenes.RunUntil(() => Scenes.MenuGui.usertext.text == "Ayşe"));
         Assert.Equal("me", Components_.userUniqueID);
         Assert.Equal("me", SaveData.userUniqueID);
-        Assert.Equal("Ayşe", Components_.name);
+        Assert.Equal("Ayşe", Components_.displayName);
     }
 
     [Fact]
