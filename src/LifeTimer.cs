@@ -12,23 +12,6 @@ public class LifeTimer : MonoBehaviour
     public Text timeforNextLevel;
     public Text life;
     protected int currentLife;
-    public class User
-    {
-        private string userId;
-        private int hint;
-        private int zollar;
-        public User()
-        {
-
-        }
-
-        public User(string userId, int hint)
-        {
-            this.userId = userId;
-            this.hint = hint;
-        }
-    }
-
     void Start()
     {
 		Application.targetFrameRate = 30;

@@ -211,30 +211,4 @@ public class MainMenuController : MonoBehaviour
         // Writes only the named child of the player's record.
         reference.Child("users").Child(userId).Child(valueName).SetValueAsync(value);
     }
-    public class User
-    {
-        private string userId;
-        private string name;
-        private int zollar;
-        private int hint;
-        private int life;
-        public User()
-        {
-
-        }
-
-        public User(string userId,string name,int zollar,int hint,int life)
-        {
-            this.userId = userId;
-            this.name = name;
-            this.zollar = zollar;
-            this.hint = hint;
-            this.life = life;
-        }
-        public User(string userId,int hint)
-        {
-            this.userId = userId;
-            this.hint = hint;
-        }
-    }
 }

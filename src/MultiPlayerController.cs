@@ -628,18 +628,4 @@ public class MultiPlayerController : MonoBehaviour
         mng.restartGame();
     }
 
-    public class User
-    {
-        private string userId;
-        private int hint;
-        private int zollar;
-
-        public User() { }
-        public User(string userId, int hint)
-        {
-            this.userId = userId;
-            this.hint = hint;
-        }
-    }
-
  }

@@ -92,24 +92,6 @@ public class SaveData : MonoBehaviour
 
     }
 
-    public class User
-    {
-        private string userId;
-        private string name;
-        private int zollar;
-        private int hint;
-        private int life;
-
-        public User() { }
-        public User(string userId, string name, int zollar, int hint, int life)
-        {
-            this.userId = userId;
-            this.name = name;
-            this.zollar = zollar;
-            this.hint = hint;
-            this.life = life;
-        }
-    }
     public class ZData
     {
         public double body;
